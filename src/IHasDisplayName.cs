@@ -1,0 +1,7 @@
+/// <summary>
+/// Content that provides a name for labels, as read by TextFromIHasDisplayName.
+/// </summary>
+public interface IHasDisplayName
+{
+    string DisplayName { get; }
+}
