@@ -465,7 +465,7 @@ namespace UnityEngine
                     if (field.IsInitOnly || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || field.GetValue(target) != null) continue;
                     if (field.FieldType == typeof(string)) field.SetValue(target, "");
                     else if (field.FieldType.IsArray) field.SetValue(target, Array.CreateInstance(field.FieldType.GetElementType(), 0));
-                    else if (field.FieldType.Namespace == "UnityEngine.Events") field.SetValue(target, Activator.CreateInstance(field.FieldType));
+                    else if (field.FieldType.Name.StartsWith("UnityEvent")) field.SetValue(target, Activator.CreateInstance(field.FieldType));
                 }
             }
         }
