@@ -359,7 +359,7 @@ namespace UnityEngine
         internal static void Added(Behaviour behaviour)
         {
             behaviours.Add(behaviour);
-            if (!loading && behaviour.gameObject.activeInHierarchy) SetLive(behaviour, true);
+            if (behaviour.gameObject.activeInHierarchy) SetLive(behaviour, true);
         }
 
         // Called when a behaviour's object becomes active or inactive in the hierarchy.
