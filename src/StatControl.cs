@@ -25,8 +25,6 @@ public class StatControl : MonoBehaviour
     void OnEnable()
     {
         this.slStatValue.onValueChanged.AddListener(this.OnSliderChange);
-        // This listener is added on every enable but not removed on disable, so each re-enable
-        // registers it once more.
         this.targetStat.onChnaged.AddListener(this.OnValueChanged);
         this.UpdateControls();
     }
@@ -34,6 +32,7 @@ public class StatControl : MonoBehaviour
     void OnDisable()
     {
         this.slStatValue.onValueChanged.RemoveListener(this.OnSliderChange);
+        this.targetStat.onChnaged.RemoveListener(this.OnValueChanged);
     }
 
     private void OnSliderChange(float value)

@@ -43,6 +43,20 @@ public class ScreenControlTests
     }
 
     [Fact]
+    public void SkillControlsLetGoOfTheStatsWhileHiddenAndCatchUpWhenShown()
+    {
+        var session = new Session();
+        var strength = session.Game.stats[0];
+        session.Open("Skills");
+        var value = Find<Text>("Strength value");
+        session.Run("click Skills Done", "key Escape", "click Skills", "click Skills Done");
+        strength.Value = 4;
+        Assert.Equal("0", value.text);
+        session.Run("key Escape", "click Skills");
+        Assert.Equal("4", value.text);
+    }
+
+    [Fact]
     public void TheChosenSpellIsStoredAndAddsNothingToTheBio()
     {
         var session = new Session();
