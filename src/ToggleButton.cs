@@ -19,6 +19,11 @@ public class ToggleButton : MonoBehaviour
         variable.AddListener(OnChange);
     }
 
+    void OnDestroy()
+    {
+        variable.RemoveListener(OnChange);
+    }
+
     private void OnChange()
     {
         GetComponent<Button>().interactable = variable.Value;

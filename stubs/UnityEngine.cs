@@ -396,6 +396,7 @@ namespace UnityEngine
             if (obj is Behaviour b)
             {
                 if (b.awoken && b.isActiveAndEnabled) Call(b, "OnDisable");
+                if (b.awoken) Call(b, "OnDestroy");
                 behaviours.Remove(b);
                 coroutines.RemoveAll(c => c.owner == b);
             }
