@@ -41,8 +41,9 @@ public class LoadingSwitcher : MonoBehaviour
         //и показываем текст
         textComponent.text = text;
         //Выбираем следующий текст случайно
-        var stf = texts[Random.Range(1, texts.Length)];
-        // Index 0 is never drawn again because the first text is always shown first.
+        var stf = texts[Random.Range(1, texts.Length) % texts.Length];
+        // Index 0 is never drawn again because the first text is always shown first, unless it is
+        // the only text.
         while (shownTexts.Contains(stf))
         {
             //При условии что массив показанных текстов равен
