@@ -41,10 +41,10 @@ public class LoadingSwitcher : MonoBehaviour
         //и показываем текст
         textComponent.text = text;
         //Выбираем следующий текст случайно
-        var stf = texts[Random.Range(1, texts.Length) % texts.Length];
+        var nextText = texts[Random.Range(1, texts.Length) % texts.Length];
         // Index 0 is never drawn again because the first text is always shown first, unless it is
         // the only text.
-        while (shownTexts.Contains(stf))
+        while (shownTexts.Contains(nextText))
         {
             //При условии что массив показанных текстов равен
             //общему кол-ву предусмотренных вариантов
@@ -55,12 +55,12 @@ public class LoadingSwitcher : MonoBehaviour
             }
 
             //иначе выбираем другой
-            stf = texts[Random.Range(1, texts.Length)];
+            nextText = texts[Random.Range(1, texts.Length)];
         }
 
         // Recursion stops once every text has been shown, so the last one stays on screen.
         if (shownTexts.Count != texts.Length)
-            StartCoroutine(UpdateAfter(Random.Range(timeMin, timeMax), stf));
+            StartCoroutine(UpdateAfter(Random.Range(timeMin, timeMax), nextText));
     }
 
     //Лист с показанными текстами
