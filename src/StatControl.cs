@@ -19,7 +19,7 @@ public class StatControl : MonoBehaviour
     {
         this.txtStatName.text = this.targetStat.displayName + ": ";
         this.txtStatValue.text = this.targetStat.Value.ToString();
-        this.slStatValue.value = (float)this.targetStat.Value;
+        this.slStatValue.value = this.targetStat.Value;
     }
 
     void OnEnable()

@@ -29,30 +29,30 @@ public class ToggleObject_Condition : MonoBehaviour
 
     private void OnChange()
     {
-        // Both sides are cast to object, so this compares references. Two equal but separate boxed
-        // values count as different.
-        if (conditionOperator == Operator.Equal && (object)targetVariable.BaseValue == (object)desiredValue)
+        // Both sides are compared as object, so this compares references. Two equal but separate
+        // boxed values count as different.
+        if (conditionOperator == Operator.Equal && targetVariable.BaseValue == (object)desiredValue)
         {
             targetGameObject.SetActive(true);
             return;
         }
-        if (conditionOperator == Operator.NotEqual && (object)targetVariable.BaseValue != (object)desiredValue)
+        if (conditionOperator == Operator.NotEqual && targetVariable.BaseValue != (object)desiredValue)
         {
             targetGameObject.SetActive(true);
             return;
         }
-        if (conditionOperator == Operator.IsSet && (object)targetVariable.BaseValue != null)
+        if (conditionOperator == Operator.IsSet && targetVariable.BaseValue != null)
         {
             targetGameObject.SetActive(true);
             return;
         }
-        if (conditionOperator == Operator.IsNotSet && (object)targetVariable.BaseValue == null)
+        if (conditionOperator == Operator.IsNotSet && targetVariable.BaseValue == null)
         {
             targetGameObject.SetActive(true);
             return;
         }
         // The cast fails if the variable does not hold a string or null.
-        if (conditionOperator == Operator.IsNotEmptyString && !string.IsNullOrEmpty((string)(object)targetVariable.BaseValue))
+        if (conditionOperator == Operator.IsNotEmptyString && !string.IsNullOrEmpty((string)targetVariable.BaseValue))
         {
             targetGameObject.SetActive(true);
             return;
