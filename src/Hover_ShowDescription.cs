@@ -65,9 +65,8 @@ public class Hover_ShowDescription : MonoBehaviour,
     // Functions
     private string GetTextContentsFor(ScriptableObject targetObject)
     {
-        // Reads objectWithDescription, not the argument, so the parameter has no effect.
-        IHasDescription hasDescription = objectWithDescription as IHasDescription;
-        IHasDisplayName hasDisplayName = objectWithDescription as IHasDisplayName;
+        IHasDescription hasDescription = targetObject as IHasDescription;
+        IHasDisplayName hasDisplayName = targetObject as IHasDisplayName;
 
         string completeDescription = "";
 
